@@ -640,6 +640,7 @@ namespace XT.SUserMT
                 //声明变量
                 try
                 {
+                    Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
                     sr = new System.IO.StreamReader(str1, System.Text.Encoding.GetEncoding("gb2312"));
                     while ((mhstr = sr.ReadLine()) != null)
                     {
