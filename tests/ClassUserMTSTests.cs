@@ -7,18 +7,23 @@ public class ClassUserMTSTests
 {
     static string Data = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../data")) + "/";
 
-    static XT.SUserMT.ClassUserMTS Loaded(string models)
+    static XT.SUserMT.ClassUserMTS Resources(XT.SUserMT.ClassUserMTS mt, string db, bool re)
+    {
+        mt.InitData(Data, Data + "lexicon.txt", Data + "dict.txt", Data + "select.txt", db, re);
+        return mt;
+    }
+
+    static XT.SUserMT.ClassUserMTS Loaded()
     {
         XT.SUserMT.ClassUserMTS mt = new XT.SUserMT.ClassUserMTS();
-        mt.LoadmodelIt(Data + models);
-        mt.InitData(Data, Data + "lexicon.txt", Data + "dict.txt", Data + "select.txt", "", false);
-        return mt;
+        mt.LoadmodelIt(Data + "models");
+        return Resources(mt, "", false);
     }
 
     [Fact]
     public void TemplateFromFilesFillsSlots()
     {
-        string[] r = Loaded("models").GetMTOne("I like apples.");
+        string[] r = Loaded().GetMTOne("I like apples.");
         Assert.Equal("我喜欢苹果。", r[0]);
         Assert.Equal("*/PRP like/VBP */NNS ./.", r[1]);
         Assert.Equal("<XLMT=0>喜欢<XLMT=1>。", r[2]);
@@ -30,14 +35,13 @@ public class ClassUserMTSTests
     {
         XT.SUserMT.ClassUserMTS mt = new XT.SUserMT.ClassUserMTS();
         mt.Init("*/PRP eat/VBP */NNS ./.", "<XLMT=0>吃<XLMT=1>。");
-        mt.InitData(Data, Data + "lexicon.txt", Data + "dict.txt", Data + "select.txt", "", false);
-        Assert.Equal("我们吃香蕉。", mt.GetMTOne("We eat bananas.")[0]);
+        Assert.Equal("我们吃香蕉。", Resources(mt, "", false).GetMTOne("We eat bananas.")[0]);
     }
 
     [Fact]
     public void SentenceThatIsAHeadword()
     {
-        string[] r = Loaded("models").GetMTOne("How are you?");
+        string[] r = Loaded().GetMTOne("How are you?");
         Assert.Equal("你好吗？", r[0]);
         Assert.Equal("语料", r[1]);
     }
@@ -45,7 +49,7 @@ public class ClassUserMTSTests
     [Fact]
     public void NoTemplateGoesWordByWord()
     {
-        string[] r = Loaded("models").GetMTOne("We read a book and apples.");
+        string[] r = Loaded().GetMTOne("We read a book and apples.");
         Assert.Equal("我们读一本书和苹果", r[0]);
         Assert.Equal("", r[1]);
         Assert.Equal("书|书籍|book", r[9]);
@@ -55,7 +59,7 @@ public class ClassUserMTSTests
     [Fact]
     public void NullAndBlankGiveFiveEmptyStrings()
     {
-        XT.SUserMT.ClassUserMTS mt = Loaded("models");
+        XT.SUserMT.ClassUserMTS mt = Loaded();
         Assert.Equal(new[] { "", "", "", "", "" }, mt.GetMTOne(null));
         Assert.Equal(new[] { "", "", "", "", "" }, mt.GetMTOne(" \t\r\n "));
     }
@@ -67,8 +71,7 @@ public class ClassUserMTSTests
         try
         {
             int port = ((IPEndPoint)server.LocalEndpoint).Port;
-            XT.SUserMT.ClassUserMTS mt = new XT.SUserMT.ClassUserMTS();
-            mt.InitData(Data, Data + "lexicon.txt", Data + "dict.txt", Data + "select.txt",
+            XT.SUserMT.ClassUserMTS mt = Resources(new XT.SUserMT.ClassUserMTS(),
                 "Server=127.0.0.1," + port + ";User ID=mt;Password=mt;Encrypt=false", true);
             Assert.Equal(2, mt.modelIt.Count);
             string[] r = mt.GetMTOne("They eat apples.");
