@@ -28,6 +28,14 @@ public class ClassUserMTSTests
         Assert.Equal("*/PRP like/VBP */NNS ./.", r[1]);
         Assert.Equal("<XLMT=0>喜欢<XLMT=1>。", r[2]);
         Assert.Equal("I/PRP like/VBP apples/NNS ./.", r[5]);
+
+        // 词义为空, 词义含空格
+        XT.SUserMT.ClassUserMTS mt = Loaded();
+        string dict = Path.GetTempFileName();
+        File.WriteAllText(dict, "I\t我\napple\t\napple\tn. 苹果\n");
+        mt.InitData(Data, Data + "lexicon.txt", dict, Data + "select.txt", "", false);
+        File.Delete(dict);
+        Assert.Equal("我喜欢n. 苹果。", mt.GetMTOne("I like apples.")[0]);
     }
 
     [Fact]
@@ -36,6 +44,9 @@ public class ClassUserMTSTests
         XT.SUserMT.ClassUserMTS mt = new XT.SUserMT.ClassUserMTS();
         mt.Init("*/PRP eat/VBP */NNS ./.", "<XLMT=0>吃<XLMT=1>。");
         Assert.Equal("我们吃香蕉。", Resources(mt, "", false).GetMTOne("We eat bananas.")[0]);
+        // 两个词性相邻, 空的 *
+        mt.Init("*/PRP like/VBP * ./.", "<XLMT=0>喜欢<XLMT=1>。");
+        Assert.Equal("我喜欢。", mt.GetMTOne("I like.")[0]);
     }
 
     [Fact]

@@ -185,7 +185,7 @@ namespace XT.SUserMT
                  if (j1 == -1) { goto Loop0; }
                  
                  
-                 string tmpk = datPOS.Substring(i1 + L1, j1 - i1 - L1);
+                 string tmpk = datPOS.Substring(i1 + L1, Math.Max(0, j1 - i1 - L1));
 
                  datPOS = datPOS.Substring(j1, datPOS.Length - j1);
                  /// 存储 翻译词词组
@@ -460,6 +460,7 @@ namespace XT.SUserMT
                                     chai1[k2x] = ssx.ToString();
                                 }
                             }
+                            Array.Resize(ref chai1, k2x + 1);
 
                           chai1[0] = word;
 
@@ -518,7 +519,7 @@ namespace XT.SUserMT
 
 
                 #region 过滤的词 只保留词性 
-                if (en.IndexOf(' ') > 0)
+                if (en.IndexOf(' ') > 0 && en.IndexOf('/') > 0)
                 {
                     #region 含有空格剔除后面的词性
                     string hssk1 = "";
