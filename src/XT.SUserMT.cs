@@ -3,7 +3,7 @@ using System.Text;
 
 namespace XT.SUserMT
 {
-    struct model_nuuu
+    struct model_pair
     {
         public string en;
         public string cn;
@@ -11,14 +11,14 @@ namespace XT.SUserMT
         public string en_s;
         public string cn_s;
 
-        public int numx;
-        public model_nuuu(string e, string c, int x, string es, string cs)
+        public int stars;
+        public model_pair(string e, string c, int x, string es, string cs)
         {
             this.en = e;
             this.cn = c;
             this.en_s = es;
             this.cn_s = cs;
-            this.numx = x;
+            this.stars = x;
         }
     }
 
@@ -86,7 +86,7 @@ namespace XT.SUserMT
                 int num = this.GetNumIt(en_str, "*");
                 if (num > 0 & cn_str.Length > 0)
                 {
-                    model_nuuu model = new model_nuuu(en_str, cn_str, num, all_en, all_cn);
+                    model_pair model = new model_pair(en_str, cn_str, num, all_en, all_cn);
                     modelIt.Add(model);
                 }
             }
@@ -102,7 +102,7 @@ namespace XT.SUserMT
         public void Init(string en, string cn)
         {
             modelIt.Clear();
-            model_nuuu model = new model_nuuu(en, cn, 0, "", "");
+            model_pair model = new model_pair(en, cn, 0, "", "");
              modelIt.Add(model);
         }
 
@@ -163,7 +163,7 @@ namespace XT.SUserMT
      System.Collections.ArrayList means_string = new System.Collections.ArrayList();
      System.Collections.ArrayList means_escape = new System.Collections.ArrayList();
 
-     foreach (model_nuuu model in modelIt)
+     foreach (model_pair model in modelIt)
      {
          
          #region
@@ -588,17 +588,17 @@ namespace XT.SUserMT
             if (kiop.Count == 0) { return kiop; }
             for (int i = 0; i < kiop.Count; i++)
             {
-                model_nuuu model1 = (model_nuuu)kiop[i];
+                model_pair model1 = (model_pair)kiop[i];
                 for (int j = i; j < kiop.Count; j++)
                 {
-                    model_nuuu model2 = (model_nuuu)kiop[j];
-                    if (model2.numx > model1.numx)
+                    model_pair model2 = (model_pair)kiop[j];
+                    if (model2.stars > model1.stars)
                     {
                         kiop[i] = model2;
                         kiop[j] = model1;
                         model1 = model2;
                     }
-                    else if (model2.numx == model1.numx & model2.en.Length > model1.en.Length)
+                    else if (model2.stars == model1.stars & model2.en.Length > model1.en.Length)
                     {
                         kiop[i] = model2;
                         kiop[j] = model1;
@@ -651,7 +651,7 @@ namespace XT.SUserMT
                             string sj1 = sk[0];
                             string sj2 = sk[1];
 
-                            model_nuuu model = new model_nuuu();
+                            model_pair model = new model_pair();
                             model.en = sj1;
                             model.cn = sj2;
                             if (!this.modelIt.Contains(model))
