@@ -136,15 +136,15 @@ namespace XT.SUserMT
      string[] SYS_Res = GetVNMeans(dat, "FT");
      if (SYS_Res!=null && SYS_Res[0].Length>0 &  SYS_Res[0] != dat)
      {
-         string[] xxxx = new string[6]; 
-            xxxx[0] = SYS_Res[0];
-	         xxxx[1] = "语料";
-	         xxxx[2] = "语料";
-            xxxx[3] = "语料"; 
-            xxxx[4] = "语料"; 
-            xxxx[5] =  ""; 
+         string[] corpus = new string[6]; 
+            corpus[0] = SYS_Res[0];
+	         corpus[1] = "语料";
+	         corpus[2] = "语料";
+            corpus[3] = "语料"; 
+            corpus[4] = "语料"; 
+            corpus[5] =  ""; 
 
-            return xxxx;
+            return corpus;
      }
 
             /// 词性
@@ -236,7 +236,7 @@ namespace XT.SUserMT
      }
 
 
-        string[] oneee = null;
+        string[] result = null;
         if (meanCn_str.Length == 0)
         {
             #region
@@ -248,7 +248,7 @@ namespace XT.SUserMT
 
                 foreach (string aa in ab)
                 {
-                    string Tag = ClearHHGG(aa);
+                    string Tag = ClearPOS(aa);
                     string[] sta = this.GetVNMeans(Tag, xw);
 
                     means_string.Add(sta);
@@ -262,14 +262,14 @@ namespace XT.SUserMT
         }
 
 
-                oneee = new string[(means_string.Count + 6)];
+                result = new string[(means_string.Count + 6)];
 
-                oneee[0] = meanCn_str;
-                oneee[1] = en_str;
-                oneee[2] = cn_str;
-                oneee[3] = en_str_s;
-                oneee[4] = cn_str_s;
-                oneee[5] = xw_str;
+                result[0] = meanCn_str;
+                result[1] = en_str;
+                result[2] = cn_str;
+                result[3] = en_str_s;
+                result[4] = cn_str_s;
+                result[5] = xw_str;
 
                 for (int i = 6; i < (means_string.Count + 6); i++)
                 {
@@ -279,13 +279,13 @@ namespace XT.SUserMT
 
                     foreach (string tt in ef)
                     {
-                        oneee[i] = oneee[i] + tt + "|";
+                        result[i] = result[i] + tt + "|";
                     }
-                    oneee[i] = oneee[i] + ((string)(means_escape[j]));
+                    result[i] = result[i] + ((string)(means_escape[j]));
                 }
 
 
-                return oneee;
+                return result;
 
             #endregion
         }
@@ -336,7 +336,7 @@ namespace XT.SUserMT
             }
             #endregion
 
-            string[] today = rv;
+            string[] means = rv;
 
             #region 获得一个词 所有的  本来词的词的词义
             string word = null;
@@ -464,42 +464,42 @@ namespace XT.SUserMT
 
                           chai1[0] = word;
 
-                          today = chai1;
+                          means = chai1;
                     }
                     #endregion por
                 }
 
                 if (( word == null & juzi == "FT"))
                 {
-                    today[0] = "";
-                    return Com2StrSaArrList(today, hh); 
+                    means[0] = "";
+                    return Com2StrSaArrList(means, hh); 
                 }
                 else if ((word == null & juzi != "FT") )
                 {
                     #region 没有该词的词性 则返回原词
                     word = en;
-                    today[0] = word;
-                            return Com2StrSaArrList(today, hh);
+                    means[0] = word;
+                            return Com2StrSaArrList(means, hh);
                     #endregion
                 }
                 else if ((word.Length == 0 & juzi == "FT"))
                 {
-                    today[0] = "";
-                    return Com2StrSaArrList(today, hh);
+                    means[0] = "";
+                    return Com2StrSaArrList(means, hh);
                 }
                 else if (((word.Length == 0) & (juzi != "FT")))
                 {
                     #region 没有该词的词性 则返回原词
                         word = en;
-                        today[0] = word;
-                        return Com2StrSaArrList(today, hh);
+                        means[0] = word;
+                        return Com2StrSaArrList(means, hh);
                     #endregion
                 }
 		        
         
                 else
                 {
-                    return Com2StrSaArrList(today, hh);
+                    return Com2StrSaArrList(means, hh);
                 }
   
   
@@ -514,7 +514,7 @@ namespace XT.SUserMT
         /// </summary>
         /// <param name="en"></param>
         /// <returns></returns>
-        private string ClearHHGG(string en)
+        private string ClearPOS(string en)
         {
 
 
@@ -558,7 +558,7 @@ namespace XT.SUserMT
             {
                 if (hh.Length > 0 & !h.Contains(hh))
                 {
-                    h.Add(ClearHHGG(hh));
+                    h.Add(ClearPOS(hh));
                 }
             }
 
@@ -566,7 +566,7 @@ namespace XT.SUserMT
             {
                 if (yy1.Length > 0 & !h.Contains(yy1))
                 {
-                    h.Add(ClearHHGG(yy1));
+                    h.Add(ClearPOS(yy1));
                 }
             }
 
