@@ -614,8 +614,7 @@ namespace XT.SUserMT
 
         private int GetNumIt(string datOne, string charIt)
         {
-            int a = (datOne.Length - datOne.Replace(charIt, "").Length);
-            return a;
+            return datOne.Length - datOne.Replace(charIt, "").Length;
         }
 
 
@@ -632,9 +631,8 @@ namespace XT.SUserMT
             System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(path);
             foreach (System.IO.FileInfo txtFile in dir.GetFiles("*.txt"))
             {
-                string a = txtFile.FullName;
+                string str1 = txtFile.FullName;
                 //获取文件路径   
-                string str1 = a;
                 //给字符串信号初始赋值   
                 System.IO.StreamReader sr = null;
                 string mhstr = "";
